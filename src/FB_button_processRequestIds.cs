@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using Facebook;
 using Facebook.MiniJSON;
 using System.Collections.Generic;
