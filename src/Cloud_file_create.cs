@@ -11,6 +11,7 @@ public class Cloud_file_create : MonoBehaviour {
     
 	// Use this for initialization
 	void Start () {
+        CreateCloudFile();
 	}
     private void CreateCloudFile()
     {

@@ -193,6 +193,8 @@ public class Facebook_Control : MonoBehaviour
 
 
 		like_money.text = string.Empty + TagMan.FB_Like_reward;
+
+		StartFacebook();
 	}
 
 

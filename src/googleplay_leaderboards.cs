@@ -7,6 +7,6 @@ public class googleplay_leaderboards : MonoBehaviour {
     /// </summary>
     private void OnClick()
     {
-        if(Stuff.GPGS_loggedin){ }
+        if(Stuff.GPGS_loggedin){ Social.ShowLeaderboardUI(); }
     }
 }
