@@ -149,8 +149,10 @@ public static class FB
             Answer(callback, null, Write(new JsonObject { ["cancelled"] = true }));
             return;
         }
-        var sent = new JsonObject { ["request"] = NextId(), ["message"] = message, ["to"] = new JsonArray(picked) };
-        Keep("sent", sent);
+        var sent = new JsonObject { ["request"] = NextId(), ["to"] = new JsonArray(picked) };
+        JsonNode kept = sent.DeepClone();
+        kept["message"] = message;
+        Keep("sent", kept);
         Answer(callback, null, Write(sent));
     }
 
@@ -185,7 +187,7 @@ public static class FB
 
     static JsonObject Data(IEnumerable<JsonNode> items) { return new JsonObject { ["data"] = new JsonArray(items.ToArray()) }; }
 
-    static void Keep(string list, JsonNode item) { ((graph[list] ??= new JsonArray()) as JsonArray).Add(item.DeepClone()); }
+    static void Keep(string list, JsonNode item) { ((graph[list] ??= new JsonArray()) as JsonArray).Add(item); }
 
     static string NextId() { return "" + next_id++; }
 
