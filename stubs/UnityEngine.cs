@@ -64,8 +64,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
         // Calls the method on each component that has it, private or not; with no receiver it logs.
         public void SendMessage(string methodName)
         {
