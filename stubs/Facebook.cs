@@ -27,8 +27,9 @@ public static class FB
 {
     // me {id, first_name, name}; friends [{id, name, installed}]; apprequests [{id, from {name, id},
     // message, created_time}]; scores [{user {id, name}, score}]; permissions [names]; deep_link;
-    // logged_in (kept from an earlier run); cancel_login (the player cancels the login dialog).
-    // The server adds sent (app requests sent) and feed (posts).
+    // logged_in (kept from an earlier run); cancel_login (the player cancels the login dialog);
+    // failing (paths the server answers with an error, as with an expired token or no network).
+    // The server adds sent (app requests sent), feed (posts) and errors (the queries it failed).
     public static JsonObject graph = new JsonObject();
 
     static int next_id = 9000;
@@ -87,8 +88,13 @@ public static class FB
     public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
         string path = query.TrimStart('/').Split('?')[0];
-        JsonNode answer = IsLoggedIn ? Graph(method, path, query, formData) : null;
-        if (answer == null) { Answer(callback, "Graph: cannot " + method + " " + query, null); }
+        bool failing = graph["failing"]?.AsArray().Any(p => (string)p == path) == true;
+        JsonNode answer = IsLoggedIn && !failing ? Graph(method, path, query, formData) : null;
+        if (answer == null)
+        {
+            Keep("errors", query);
+            Answer(callback, "Graph: cannot " + method + " " + query, null);
+        }
         else { Answer(callback, null, Write(answer)); }
     }
 
@@ -114,7 +120,8 @@ public static class FB
                 scores.Add(new JsonObject { ["user"] = new JsonObject { ["id"] = (string)me["id"], ["name"] = (string)me["name"] }, ["score"] = long.Parse(form["score"]) });
                 return true;
             case "GET app/scores":
-                return Data(scores.OrderByDescending(s => (long)s["score"]).Take(10).Select(s => s.DeepClone()));
+                // limit(10) in the query limits the user field, not the list.
+                return Data(scores.OrderByDescending(s => (long)s["score"]).Select(s => s.DeepClone()));
             case "POST me/photos":
                 string photo = NextId();
                 return new JsonObject { ["id"] = photo, ["post_id"] = (string)me["id"] + "_" + photo };
