@@ -14,6 +14,7 @@ public class FB_button_getRequestIds : MonoBehaviour {
     public UILabel energybars_label;
     private string requestId = string.Empty;
     private string deleteId = string.Empty;
+    private int requests_retries;
     static Dictionary<string, int> ar;
 	
 	
@@ -32,10 +33,14 @@ public class FB_button_getRequestIds : MonoBehaviour {
         request_ids.text = "Deleted Requests:\n";
         if (result.Error != null)
         {
-            // On error, the same request is sent again at once, with no limit or delay.
-            FB.API("/me/apprequests", Facebook.HttpMethod.GET, RequestsCallback);
+            // On error, the same request is sent again at once, three times at most in a row.
+            if (requests_retries++ < 3)
+            {
+                FB.API("/me/apprequests", Facebook.HttpMethod.GET, RequestsCallback);
+            }
             return;
         }
+        requests_retries = 0;
         Dictionary<string, object> data = Json.Deserialize(result.Text) as Dictionary<string, object>;
         List<object> requests = data["data"] as List<object>;
         Dictionary<string, string> sent_energy_list = new Dictionary<string, string>();

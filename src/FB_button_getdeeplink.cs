@@ -39,7 +39,11 @@ public class FB_button_getdeeplink : MonoBehaviour {
     private void ShowRequest_Ids(string deeplink_text)
     {
         string request_ids_string = string.Empty;
-        // If the link has no "request_ids=", IndexOf returns -1 and Substring throws.
+        // A link with no "request_ids=" has no ids to list.
+        if (deeplink_text.IndexOf("request_ids=") == -1)
+        {
+            return;
+        }
         request_ids_string = deeplink_text.Substring(deeplink_text.IndexOf("request_ids="));
         info.text = request_ids_string;
         // temp_array and requestIds_array_edited refer to the same array, so the trims below

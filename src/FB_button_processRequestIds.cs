@@ -64,7 +64,11 @@ public class FB_button_processRequestIds : MonoBehaviour {
 	{
 		string request_id=string.Empty;
 		
-		// Throws if the deep link lacks "request_ids=" (IndexOf gives -1).
+		// A deep link without "request_ids=" has no requests to process.
+		if(deeplink_text.IndexOf("request_ids=") == -1)
+		{
+			return;
+		}
 		request_id=deeplink_text.Substring(deeplink_text.IndexOf("request_ids="));
 		
 		// Ids are separated by URL-encoded commas ("%2C"), so after the first piece each chunk
@@ -137,6 +141,8 @@ public class FB_button_processRequestIds : MonoBehaviour {
 			
 			info.text=info.text+"Error Apprequests:  "+result.Error+"\n";
 			
+			requestcall_count++;
+			
 		} else if (!String.IsNullOrEmpty (result.Text)) {
 			
 			// Hand-parsed JSON by fixed offsets: 15 skips past the "from" key and its name prefix,
@@ -154,24 +160,24 @@ public class FB_button_processRequestIds : MonoBehaviour {
 			message_edit_end=message_edit_start.Substring(0,message_edit_start.IndexOf("\",\""));
 			
 			
-			// Only successful replies increment the count, so one error means SortFriendList never
-			// runs.
 			friend_requests.Add(message_edit_end);
 			
 			requestcall_count++;
 			
             info.text = info.text + requestcall_count + "  " + friend_name + "    " + message_edit_end + "\n";
 			
-			// Sort and delete happen once, after the last reply for this batch.
-			if(requestcall_count == requestIds_array_edited.Count)
-			{
-				SortFriendList(); //// AND THEN SORT
-			}
-			
 		} 
 		else {
 			info.text=info.text+"Empty Apprequests\n";
+			requestcall_count++;
 		}		
+		
+		// Every reply is counted, errors too; sort and delete happen once, after the last reply
+		// for this batch.
+		if(requestcall_count == requestIds_array_edited.Count)
+		{
+			SortFriendList(); //// AND THEN SORT
+		}
 	}
 	
 	

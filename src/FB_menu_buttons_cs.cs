@@ -17,6 +17,9 @@ public class FB_menu_buttons_cs : MonoBehaviour {
 	public UILabel[] friend_name = new UILabel[10];
 	public UILabel[] friend_score = new UILabel[10];
 	
+	private int permissions_retries;
+	private int leaderboard_retries;
+	
 	#region BUTTON_INPUT
 	void OnClick () {
 		
@@ -129,9 +132,13 @@ public class FB_menu_buttons_cs : MonoBehaviour {
     private void PermissionsCallback(FBResult result) {
 		
 		if (!String.IsNullOrEmpty (result.Error)) {
-			// Retries with no limit on every error.
-			FB.API("/me/permissions",HttpMethod.GET,PermissionsCallback);
+			// Retries on an error, three times at most in a row.
+			if (permissions_retries++ < 3) {
+				FB.API("/me/permissions",HttpMethod.GET,PermissionsCallback);
+			}
 		} else if (!String.IsNullOrEmpty (result.Text)) {
+			
+			permissions_retries = 0;
 			
 			if (result.Text.IndexOf ("publish_actions\",\"status\":\"granted") != -1) {
 				Dictionary<string,string> score = new Dictionary<string, string> ();
@@ -178,18 +185,22 @@ public class FB_menu_buttons_cs : MonoBehaviour {
 	
 	private void 	CallBackLoadLeaderboard	(FBResult result)
 	{
-		// Retries forever on error with no delay.
+		// Retries on an error with no delay, three times at most in a row.
 		if (result.Error != null) {
+			if (leaderboard_retries++ < 3) {
             FB.API("/app/scores?fields=score,user.limit(10)", HttpMethod.GET, CallBackLoadLeaderboard);
+			}
 			return;
 		}
+		
+		leaderboard_retries = 0;
 		
 		var dict = Json.Deserialize (result.Text) as Dictionary<string, object>;
 		var scores = dict["data"] as List<object>;
 		
 		
-		// The labels hold 10 entries, matching limit(10); more results would overflow the arrays.
-		for (int i=0; i < scores.Count; i++) {
+		// limit(10) limits the user field, not the list, so only the first 10 fill the labels.
+		for (int i=0; i < scores.Count && i < friend_name.Length; i++) {
 			string scoreText = Convert.ToString(((Dictionary<string, object>)scores[i])["score"]);
 			var user = ((Dictionary<string,object>)scores[i])["user"] as Dictionary<string, object>;
 			string userName = Convert.ToString(user["name"]);

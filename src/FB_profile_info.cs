@@ -15,6 +15,8 @@ public class FB_profile_info : MonoBehaviour {
 	
 	public bool user_profile_checked=false;
 	
+	private int profile_retries;
+	
 	
 	#region GET PROFILE
 	
@@ -53,14 +55,19 @@ public class FB_profile_info : MonoBehaviour {
 	private void APICallback(FBResult result){
 		log.text=log.text+"\nAPICallback...";
 		
-		// Retries with no limit; success fetches friends but nothing stores them.
+		// Retries three times at most in a row; success fetches friends but nothing stores them.
 		if (result.Error != null)
 		{
 			log.text=log.text+ "\n" + result.Error;
-			FB.API ("/me?fields=id,first_name,friends.limit(100).fields(first_name,id)", HttpMethod.GET, APICallback);
+			if(profile_retries++ < 3)
+			{
+				FB.API ("/me?fields=id,first_name,friends.limit(100).fields(first_name,id)", HttpMethod.GET, APICallback);
+			}
 			
 			return;
 		}
+		
+		profile_retries=0;
 		
 	}
 	

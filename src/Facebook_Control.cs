@@ -120,6 +120,12 @@ public class Facebook_Control : MonoBehaviour
 
 	private List<string> invited_removelist = new List<string>();
 
+	private int name_retries;
+
+	private int friends_retries;
+
+	private int requests_retries;
+
 
 	void Awake()
 	{
@@ -412,13 +418,18 @@ public class Facebook_Control : MonoBehaviour
 	{
 		
 
-		// On error the same query is sent again with no limit on retries.
+		// On error the same query is sent again, three times at most in a row.
 		if (result.Error != null)
 		{
 
-			FB.API("/me?fields=id,first_name", HttpMethod.GET, NameCallback);
+			if (name_retries++ < 3)
+			{
+				FB.API("/me?fields=id,first_name", HttpMethod.GET, NameCallback);
+			}
 			return;
 		}
+
+		name_retries = 0;
 
 
 		var name = Json.Deserialize(result.Text) as Dictionary<string, object>;
@@ -495,9 +506,14 @@ public class Facebook_Control : MonoBehaviour
 		if (result.Error != null)
 		{
 
-			FB.API("/me/friends?fields=id,name", HttpMethod.GET, FriendsCallback);
+			if (friends_retries++ < 3)
+			{
+				FB.API("/me/friends?fields=id,name", HttpMethod.GET, FriendsCallback);
+			}
 			return;
 		}
+
+		friends_retries = 0;
 
 
 		var friend = Json.Deserialize(result.Text) as Dictionary<string, object>;
@@ -764,10 +780,15 @@ public class Facebook_Control : MonoBehaviour
 	if(result.Error != null)
 	{
 
-		FB.API("/me/apprequests", HttpMethod.GET, RequestsCallback);
+		if (requests_retries++ < 3)
+		{
+			FB.API("/me/apprequests", HttpMethod.GET, RequestsCallback);
+		}
 		return;
 
 	}
+
+	requests_retries = 0;
 
 
 		var request = Json.Deserialize (result.Text) as Dictionary<string, object>;

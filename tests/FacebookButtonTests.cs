@@ -84,6 +84,19 @@ public class FacebookButtonTests : SceneTest
     }
 
     [Fact]
+    public void More_than_ten_scores_fill_the_ten_labels()
+    {
+        for (int i = 0; i < 11; i++) { FB.graph["scores"].AsArray().Add(JsonNode.Parse("{\"user\":{\"id\":\"2" + i + "\",\"name\":\"P" + i + "\"},\"score\":" + (600 - i) + "}")); }
+        Stuff.equip[62] = 100;
+        Start();
+
+        Click("Button_highscores");
+
+        Assert.Equal(new[] { "Ann", "P8" }, new[] { Label("friend_name[0]").text, Label("friend_name[9]").text });
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void Tabs_show_the_not_logged_notice_when_logged_out_and_do_nothing_offline()
     {
         Start();
@@ -134,6 +147,18 @@ public class FacebookButtonTests : SceneTest
         Assert.Equal("Empty GetDeepLink\n", Label("log").text);
     }
 
+    [Theory]
+    [InlineData("FB_button_getdeeplink")]
+    [InlineData("FB_button_processRequestIds")]
+    public void A_deep_link_without_request_ids_is_read_without_error(string button)
+    {
+        Start(Graph(more: ",\"deep_link\":\"https://game.example/?ref=bookmarks\""));
+
+        Click(button);
+
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
     [Fact]
     public void Deep_link_requests_set_the_gift_and_ask_flags_and_are_deleted()
     {
@@ -144,6 +169,18 @@ public class FacebookButtonTests : SceneTest
 
         Assert.True(Stuff.friend_sent_energybar);
         Assert.True(Stuff.friend_request_energybar);
+        Assert.Empty(RequestIds());
+    }
+
+    [Fact]
+    public void A_deep_link_request_that_is_gone_does_not_stop_the_others()
+    {
+        Start(Graph(more: DeepLink));
+        AddRequests(Request("6001", "101", "Ann", Gift));
+
+        Click("FB_button_processRequestIds");
+
+        Assert.True(Stuff.friend_sent_energybar);
         Assert.Empty(RequestIds());
     }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -184,6 +185,26 @@ public class FacebookPanelTests : SceneTest
         Assert.False(FB.IsLoggedIn);
         Assert.Equal(locked, Stuff.equip[59]);
         Assert.Contains("SendMessage CheckLocation7 has no receiver!", log.ToString());
+    }
+
+    [Theory]
+    [InlineData("me", null)]
+    [InlineData("me/friends", null)]
+    [InlineData("me/apprequests", null)]
+    [InlineData("me/apprequests", "FB_button_getRequestIds")]
+    [InlineData("me/permissions", "Button_highscores")]
+    [InlineData("app/scores", "Button_highscores")]
+    public void A_failing_query_is_tried_again_three_times_at_most(string failing, string button)
+    {
+        Start(button == null ? Graph(more: ",\"failing\":[\"" + failing + "\"]") : null);
+        if (button != null)
+        {
+            FB.graph["failing"] = new JsonArray(failing);
+            Click(button);
+        }
+
+        Assert.NotNull(FB.graph["errors"]);
+        Assert.All(FB.graph["errors"].AsArray().GroupBy(query => (string)query), tries => Assert.Equal(4, tries.Count()));
     }
 
     // Finds an object of the scene whether it is shown or not.
