@@ -118,10 +118,10 @@ public class FB_button_getRequestIds : MonoBehaviour {
     }
     private void DeleteRequest(string deleteId_input)
     {
-        // All pending deletes share this field, so DeleteCallback shows whichever id was requested
-        // most recently.
+        // Pending deletes share this field, so it is set again to each one's own id just before
+        // its DeleteCallback shows it.
         deleteId = deleteId_input;        
-        FB.API("/" + deleteId, Facebook.HttpMethod.DELETE, DeleteCallback);                            
+        FB.API("/" + deleteId, Facebook.HttpMethod.DELETE, (FBResult result) => { deleteId = deleteId_input; DeleteCallback(result); });                            
     }
     protected void DeleteCallback(FBResult result)
     {

@@ -146,13 +146,13 @@ public class FB_button_processRequestIds : MonoBehaviour {
 		} else if (!String.IsNullOrEmpty (result.Text)) {
 			
 			// Hand-parsed JSON by fixed offsets: 15 skips past the "from" key and its name prefix,
-			// 5 past "id" and its quotes, 10 past "message" and its quotes.
+			// 6 past the quoted "id" key, 10 past "message" and its quotes.
 			from_raw=result.Text.Substring(result.Text.IndexOf("from"));
 			
 			friend_name_start=from_raw.Remove(0,15);
             friend_name=friend_name_start.Substring(0,friend_name_start.IndexOf("\",\""));
-            friend_id_raw=from_raw.Substring(from_raw.IndexOf("id"));
-            friend_id_start=friend_id_raw.Remove(0,5);
+            friend_id_raw=from_raw.Substring(from_raw.IndexOf("\"id\":\""));
+            friend_id_start=friend_id_raw.Remove(0,6);
             friend_id=friend_id_start.Substring(0,friend_id_start.IndexOf("\"},\""));
 			
 			message_raw=result.Text.Substring(result.Text.IndexOf("message"));

@@ -1298,7 +1298,7 @@ public class Facebook_Control : MonoBehaviour
 			}
 
 
-			else // all news are shown
+			else // friends joined, with gifts, asks or both: stacked with no gap
 			{
 
 
@@ -1306,7 +1306,7 @@ public class Facebook_Control : MonoBehaviour
 				
 				news_sent.transform.localPosition = new Vector3 (-90f, 30f, 0f);
 				
-				news_request.transform.localPosition = new Vector3 (-90f, -100f, 0f);
+				news_request.transform.localPosition = new Vector3 (-90f, news_sent.activeSelf ? -100f : 30f, 0f);
 
 				Stuff.animate_star_FB = 400;			
 
@@ -1314,9 +1314,9 @@ public class Facebook_Control : MonoBehaviour
 
 				Stuff.news_shown = false;
 
-				Stuff.news_number = 3;
+				Stuff.news_number = 1 + (news_sent.activeSelf ? 1 : 0) + (news_request.activeSelf ? 1 : 0);
 		
-			} // end all news shown
+			} // end friends joined with more news
 
 
 

@@ -13,8 +13,8 @@ public class googleplay_savecloud_test : MonoBehaviour {
             random_number = Random.Range(1000,9999);
             data = "This is a random number  " + random_number;
             byte[] dataArrivedAsUTF8 = Encoding.UTF8.GetBytes(data);
-            // Concatenating the byte array shows its type name, not the bytes themselves.
-            Stuff.debug = "Saving random number: " + random_number + "\nbyte date:  " + dataArrivedAsUTF8;
+            // The bytes are listed by value, as the array itself would print its type name.
+            Stuff.debug = "Saving random number: " + random_number + "\nbyte date:  " + string.Join(" ", dataArrivedAsUTF8);
         }
         else
         {
