@@ -13,7 +13,7 @@ public class googleplay_savecloud_test : MonoBehaviour {
             random_number = Random.Range(1000,9999);
             data = "This is a random number  " + random_number;
             byte[] dataArrivedAsUTF8 = Encoding.UTF8.GetBytes(data);
-            // The bytes are listed by value, as the array itself would print its type name.
+            // The bytes are listed by value; the array itself would print only its type name.
             Stuff.debug = "Saving random number: " + random_number + "\nbyte date:  " + string.Join(" ", dataArrivedAsUTF8);
         }
         else
