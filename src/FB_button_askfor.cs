@@ -16,7 +16,7 @@ public class FB_button_askfor : MonoBehaviour {
             filters.Add("app_users");            
             // Only players who already use the app are offered. The title must match the text
             // FB_button_getRequestIds switches on.
-            FB.AppRequest(title, actionType, objectId, filters, null, (int?) null, string.Empty, string.Empty, Callback);
+            FB.AppRequest(title, actionType, objectId, filters, null, null, string.Empty, string.Empty, Callback);
         }
     }
    

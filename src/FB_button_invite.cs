@@ -16,7 +16,7 @@ public class FB_button_invite : MonoBehaviour {
             filters.Add("app_non_users");
 
             
-            FB.AppRequest(title, null, filters, null, (int?)null, string.Empty, string.Empty, Callback);
+            FB.AppRequest(title, null, filters, null, null, string.Empty, string.Empty, Callback);
         }
     }
     

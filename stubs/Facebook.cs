@@ -140,7 +140,7 @@ public static class FB
     // The dialog picks every friend that the filter fits: "app_users" use the game, "app_non_users" do not.
     public static void AppRequest(string message, OGActionType actionType, string objectId, List<object> filters, string[] excludeIds, int? maxRecipients, string data, string title, FacebookDelegate callback)
     {
-        AppRequest(message, (string[])null, filters, excludeIds, maxRecipients, data, title, callback);
+        AppRequest(message, null, filters, excludeIds, maxRecipients, data, title, callback);
     }
 
     public static void AppRequest(string message, string[] to, List<object> filters, string[] excludeIds, int? maxRecipients, string data, string title, FacebookDelegate callback)
