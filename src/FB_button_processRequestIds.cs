@@ -62,18 +62,18 @@ public class FB_button_processRequestIds : MonoBehaviour {
 
 	private void ShowRequest_Ids(string deeplink_text)
 	{
-		string request_id=string.Empty;
+		string request_ids_string=string.Empty;
 		
 		// A deep link without "request_ids=" has no requests to process.
 		if(deeplink_text.IndexOf("request_ids=") == -1)
 		{
 			return;
 		}
-		request_id=deeplink_text.Substring(deeplink_text.IndexOf("request_ids="));
+		request_ids_string=deeplink_text.Substring(deeplink_text.IndexOf("request_ids="));
 		
 		// Ids are separated by URL-encoded commas ("%2C"), so after the first piece each chunk
 		// starts with "2C".
-		requestIds_array_raw=request_id.Split('%').ToList();
+		requestIds_array_raw=request_ids_string.Split('%').ToList();
 		
 		// Same list object, not a copy: edits and removals below also change requestIds_array_raw.
 		requestIds_array_edited=requestIds_array_raw;

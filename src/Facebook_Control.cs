@@ -435,16 +435,16 @@ public class Facebook_Control : MonoBehaviour
 		var name = Json.Deserialize(result.Text) as Dictionary<string, object>;
 
 
-		object nameH; 
+		object firstName; 
 
 		var nameDictionary = new Dictionary<string, string>(); 
 
 
 		
-		if (name.TryGetValue("first_name", out nameH))
+		if (name.TryGetValue("first_name", out firstName))
 		{
 
-			nameDictionary["first_name"] = (string)nameH; 
+			nameDictionary["first_name"] = (string)firstName; 
 		}
 
 
@@ -749,7 +749,7 @@ public class Facebook_Control : MonoBehaviour
 
 		}  // end file exists
 
-	} // end LocalInvitedFriends()
+	} // end LoadInvitedFriends()
 
 
 

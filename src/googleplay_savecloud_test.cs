@@ -12,9 +12,9 @@ public class googleplay_savecloud_test : MonoBehaviour {
             // The int overload excludes the maximum, so the result is 1000 to 9998.
             random_number = Random.Range(1000,9999);
             data = "This is a random number  " + random_number;
-            byte[] dataArrivedAsUTF8 = Encoding.UTF8.GetBytes(data);
+            byte[] dataAsUTF8 = Encoding.UTF8.GetBytes(data);
             // The bytes are listed by value; the array itself would print only its type name.
-            Stuff.debug = "Saving random number: " + random_number + "\nbyte date:  " + string.Join(" ", dataArrivedAsUTF8);
+            Stuff.debug = "Saving random number: " + random_number + "\nbyte date:  " + string.Join(" ", dataAsUTF8);
         }
         else
         {
